@@ -1,0 +1,735 @@
+using Aspose.Email.Storage.Pst;
+using System;
+using System.Collections.Generic;
+using System.Data.SQLite;
+using System.Globalization;
+using System.IO;
+using System.Text;
+using System.Windows.Forms;
+namespace PSTConverterWizard
+{
+    public partial class MainWindow : Form
+    {
+        /// <summary>
+        /// Reads one SQLite store file read-only; blContacts selects a vCard export, otherwise
+        /// blHeadersData picks between listing containers and reading header rows. Returns false
+        /// only when the connection cannot be opened; every other failure is swallowed and still
+        /// returns true, so a true result does not mean any rows were read.
+        /// </summary>
+        public bool ConnectDB(string strDBPath, ref StreamWriter FinalStream, string strContainerID, bool blHeadersData, string strSourcePath, int iContainerID, int iAccountID, bool blContacts)
+        {
+            AddLog("[CONNECT_DB]------Connect DB", true);
+            string strSourceFile = "";
+            int j = strDBPath.LastIndexOf('\\');
+            if (j != -1)
+            {
+                strSourceFile = strDBPath.Substring(j + 1);
+            }
+            if (blContacts)
+            {
+                //Contacts xml file
+                AddLog("[CONNECT_DB]Connect-Contacts", true);
+                iVCFCount = 0;
+                SQLiteConnection conn = null;
+                try
+                {
+                    string connectionString = "Data Source=" + strDBPath + ";Read Only=True;Page Size=65526;Pooling=True;";
+                    conn = new SQLiteConnection(connectionString);
+                    try
+                    {
+                        conn.Open();
+                    }
+                    catch (Exception exr)
+                    {
+                        return false;
+                    }
+                    int nMailboxID = -1;
+                    try
+                    {
+                        string strMailBoxIDQuery = "Select id from MailAccounts where account_name =";
+                        strMailBoxIDQuery += iAccountID;
+                        var command = conn.CreateCommand();
+                        command.CommandText = strMailBoxIDQuery;
+                        SQLiteDataReader sqlite_datareader = command.ExecuteReader();
+                        while (sqlite_datareader.Read())
+                        {
+                            nMailboxID = sqlite_datareader.GetInt32(0);
+                            break;
+                        }
+                    }
+                    catch { }
+                    if ((nMailboxID == -1))
+                    {
+                        // Mailbird is using "Types" table now
+                        try
+                        {
+                            string strNewFormat = "select UID from Types where Class = 1 and ParentUID = 0";
+                            var command = conn.CreateCommand();
+                            command.CommandText = strNewFormat;
+                            SQLiteDataReader sqlite_datareader = command.ExecuteReader();
+                            int iClass = -1;
+                            while (sqlite_datareader.Read())
+                            {
+                                if ((blInterrupt || blMigrationStop))
+                                    break;
+                                for (int i = 0; i < sqlite_datareader.FieldCount; i++)
+                                {
+                                    try
+                                    {
+                                        switch (i)
+                                        {
+                                            case 0:
+                                                nMailboxID = sqlite_datareader.GetInt32(i);
+                                                break;
+                                            case 2:
+                                                iClass = sqlite_datareader.GetInt32(i);
+                                                break;
+                                        }
+                                    }
+                                    catch { }
+                                }
+                            }
+
+                            // StepCount counts the rows read, so the mailbox ID found in the Types
+                            // table is kept only when exactly one row matched and iClass is 0. The
+                            // query returns just one column, so the case 2 branch never runs and
+                            // iClass stays -1, which means this check always resets nMailboxID to
+                            // -1.
+                            if (sqlite_datareader.StepCount != 1 || iClass != 0)
+                            {
+                                nMailboxID = -1;
+                            }
+                        }
+                        catch { }
+                    }
+
+                    int nLocalUID = -1;
+                    string strLocalCompanyName = "";
+                    string strLocalFullName = "";
+                    string strLocalDisplayName = "";
+                    string strLocalFirstName = "";
+                    string strLocalLastName = "";
+                    string strLocalE_email = "";
+                    string strLocalEmail = "";
+                    string strLocalMobilePhone = "";
+                    string strLocalTitle = "";
+                    string strLocalCity = "";
+                    try
+                    {
+                        // When neither the MailAccounts lookup nor the Types lookup finds a
+                        // mailbox, nMailboxID stays -1, no contacts are read, and no vCard is
+                        // written.
+                        if (nMailboxID != -1)
+                        {
+                            string strSQLiteQueryDB = "Select UID, DisplayName, FirstName, LastName from Contacts where ParentUID =";
+                            strSQLiteQueryDB += nMailboxID.ToString();
+                            string strcontact = "";
+                            var command = conn.CreateCommand();
+                            command.CommandText = strSQLiteQueryDB;
+                            SQLiteDataReader sqlite_datareader = command.ExecuteReader();
+                            while (sqlite_datareader.Read())
+                            {
+                                if ((blInterrupt || blMigrationStop))
+                                    break;
+                                // The name fields are reset for each row so that a column that
+                                // fails to read, for example a NULL one, leaves an empty string
+                                // rather than the previous contact's value.
+                                nLocalUID = -1;
+                                strLocalDisplayName = "";
+                                strLocalFirstName = "";
+                                strLocalLastName = "";
+
+                                // Contact:UID
+                                for (int i = 0; i < sqlite_datareader.FieldCount; i++)
+                                {
+                                    if ((blInterrupt || blMigrationStop))
+                                        break;
+                                    try
+                                    {
+                                        switch (i)
+                                        {
+                                            case 0:
+                                                nLocalUID = sqlite_datareader.GetInt32(i);
+                                                break;
+                                            case 1:
+                                                strLocalDisplayName = sqlite_datareader.GetString(i);
+                                                break;
+                                            case 2:
+                                                strLocalFirstName = sqlite_datareader.GetString(i);
+                                                break;
+                                            case 3:
+                                                strLocalLastName = sqlite_datareader.GetString(i);
+                                                break;
+                                        }
+                                    }
+                                    catch { }
+                                }
+
+                                // ContactProperties.Data
+                                try
+                                {
+                                    // The property fields are also cleared for each contact before
+                                    // its ContactProperties rows are read, for the same reason.
+                                    // strLocalEmail, strLocalMobilePhone, strLocalTitle and
+                                    // strLocalCity are never assigned anywhere else, so their
+                                    // vCard lines below are only ever written as empty checks.
+                                    strLocalCompanyName = "";
+                                    strLocalE_email = "";
+                                    strLocalEmail = "";
+                                    strLocalMobilePhone = "";
+                                    strLocalTitle = "";
+                                    strLocalCity = "";
+                                    strcontact = "";
+                                    string strSQLiteQueryDB1 = "Select ParentUID, PropName, Data from ContactProperties where ParentUID =";
+                                    strSQLiteQueryDB1 += nLocalUID.ToString();
+                                    var command1 = conn.CreateCommand();
+                                    command1.CommandText = strSQLiteQueryDB1;
+                                    SQLiteDataReader sqlite_datareader1 = command1.ExecuteReader();
+                                    while (sqlite_datareader1.Read())
+                                    {
+                                        if ((blInterrupt || blMigrationStop))
+                                            break;
+                                        // The query selects three columns, so column 2 is Data and
+                                        // column 5 is out of range. Any row that reaches a
+                                        // GetString(5) call throws, the empty catch below ends the
+                                        // property loop, and any property already read stays in
+                                        // place for the vCard.
+                                        int isint1 = sqlite_datareader1.GetInt16(2);
+                                        if (isint1 == 1)
+                                            strLocalCompanyName = sqlite_datareader1.GetString(5);
+                                        else if (isint1 == 2)
+                                            strLocalE_email = sqlite_datareader1.GetString(5);
+                                        else if (isint1 == 10)
+                                            strcontact = sqlite_datareader1.GetString(5);
+                                    }
+                                }
+                                catch (Exception exx)
+                                {
+                                }
+
+                                // A vCard is written only when the caller passes a stream. Without
+                                // one, the rows are still read, but iVCFCount is not advanced.
+                                if ((FinalStream != null))
+                                {
+                                    string vcf = "BEGIN:VCARD" + System.Environment.NewLine;
+                                    AddLog("[CONNECT_DB][Thunderbird]Connect-Contacts----------Contact [" + (iVCFCount + 1), true);
+                                    iVCFCount += 1;
+                                    vcf += "VERSION:2.1" + System.Environment.NewLine;
+                                    // N is written in the order last; display; first, each joined
+                                    // with ';'. For example, "Doe", "JD" and "John" give
+                                    // "N:Doe;JD;John;". strLocalFullName is never assigned, so the
+                                    // else branch can only see an empty string.
+                                    if (strLocalLastName.Length > 0 || strLocalDisplayName.Length > 0 || strLocalFirstName.Length > 0)
+                                    {
+                                        vcf += "N:" + strLocalLastName;
+                                        vcf += ";" + strLocalDisplayName;
+                                        vcf += ";" + strLocalFirstName;
+                                        vcf += ";" + System.Environment.NewLine;
+                                    }
+                                    else if (strLocalFullName.Length > 0)
+                                    {
+                                        vcf += "N:" + strLocalFullName;
+                                        vcf += System.Environment.NewLine;
+                                    }
+
+                                    if (!string.IsNullOrEmpty(strLocalDisplayName) ||
+                                        !string.IsNullOrEmpty(strLocalFirstName) ||
+                                        !string.IsNullOrEmpty(strLocalLastName))
+                                    {
+                                        // The FN value keeps a leading space, a separating space
+                                        // between each part and a trailing space, even when a part
+                                        // is empty.
+                                        vcf += "FN:" + " " + strLocalDisplayName + " " + strLocalFirstName + " " + strLocalLastName + " " + System.Environment.NewLine;
+                                    }
+
+                                    if (strLocalE_email.Length > 0)
+                                    {
+                                        vcf += "TEL;WORK;VOICE:" + strLocalE_email + System.Environment.NewLine;
+                                    }
+
+                                    if (strLocalEmail.Length > 0)
+                                    {
+                                        vcf += "EMAIL:" + strLocalEmail + System.Environment.NewLine;
+                                    }
+
+                                    if (strLocalMobilePhone.Length > 0)
+                                    {
+                                        vcf += "NICKNAME:" + strLocalMobilePhone + System.Environment.NewLine;
+                                    }
+
+                                    if (strLocalCity.Length > 0)
+                                    {
+                                        vcf += "LABEL:" + strLocalCity + ";" + System.Environment.NewLine;
+                                    }
+
+                                    if (strLocalTitle.Length > 0)
+                                    {
+                                        vcf += "TITLE:" + strLocalTitle + System.Environment.NewLine;
+                                    }
+
+                                    if (strLocalCompanyName.Length > 0)
+                                    {
+                                        vcf += "ORG:" + strLocalCompanyName + System.Environment.NewLine;
+                                    }
+
+                                    if (strcontact.Length > 0)
+                                    {
+                                        vcf += "NOTE:" + strcontact + System.Environment.NewLine;
+                                    }
+
+                                    // Local time is formatted with a literal 'Z', so the REV value
+                                    // is not converted to UTC. For example, 14:05:09 local time on
+                                    // 3 March 2021 gives "20210303T140509Z" whatever the time
+                                    // zone.
+                                    DateTime dt = DateTime.Now;
+                                    string strInsert = dt.ToString("yyyyMMddTHHmmssZ");
+
+                                    vcf += "REV:" + strInsert + System.Environment.NewLine;
+                                    vcf += "END:VCARD" + System.Environment.NewLine;
+                                    FinalStream.Write(vcf);
+                                }
+                            }
+                        }
+                    }
+                    catch { }
+                }
+                catch { }
+                try
+                {
+                    conn.Close();
+                } catch { }
+            }
+            else
+            {
+                // Outside contact export, the database path is always taken from strSourcePath,
+                // and strDBPath is ignored.
+                strDBPath = strSourcePath;
+                // Stored databases list
+                if (!blHeadersData && File.Exists(strDBPath))
+                {
+                    SQLiteConnection conn = null;
+                    try
+                    {
+                        string connectionString = "Data Source=" + strDBPath + ";Read Only=True;Page Size=65526;Pooling=True;";
+                        conn = new SQLiteConnection(connectionString);
+                        try
+                        {
+                            conn.Open();
+                        }
+                        catch (Exception exr)
+                        {
+                            return false;
+                        }
+                        // Check for older format of Mailbird StoreDB [OLD FORMAT]
+                        try
+                        {
+                            var command = conn.CreateCommand();
+                            // This query selects two columns, so the case 8 branch never runs and
+                            // strLabel stays empty. As a result, no account or Calendar container
+                            // is added from MailAccounts.
+                            command.CommandText = "Select AccountId, LocalDeviceUID from MailAccounts";
+                            SQLiteDataReader sqlite_datareader = command.ExecuteReader();
+
+                            while (sqlite_datareader.Read())
+                            {
+                                int iAccId = 0;
+                                string strLabel = "";
+                                if ((blInterrupt || blMigrationStop))
+                                    break;
+                                for (int i = 0; i < sqlite_datareader.FieldCount; i++)
+                                {
+                                    if ((blInterrupt || blMigrationStop))
+                                        break;
+                                    try
+                                    {
+                                        switch (i)
+                                        {
+                                            case 0:
+                                                iAccId = sqlite_datareader.GetInt32(i);
+                                                break;
+                                            case 8:
+                                                strLabel = sqlite_datareader.GetString(i);
+                                                break;
+                                        }
+                                    }
+                                    catch { }
+                                }
+
+
+                                if (strLabel.Length > 0)
+                                {
+                                    StoreDBContainersTable dbContainer = new StoreDBContainersTable();
+                                    dbContainer.szDBPath = strDBPath;
+                                    // An account root uses container ID 0 and parent -1. FillTree
+                                    // relies on a parent of -1 to find the roots.
+                                    dbContainer.iContainerID = 0;
+                                    dbContainer.iParentContainerID = -1;
+                                    dbContainer.iAccountID = iAccId;
+                                    dbContainer.szLabel = strLabel;
+                                    dbContainer.hItemDB = null;
+                                    LinkedListNode<StoreDBContainersTable> dbNodeCont = lstEdbContainers.AddLast(dbContainer);
+                                    StoreDBContainersTable dbContainer1 = new StoreDBContainersTable();
+                                    dbContainer1.szDBPath = strDBPath;
+                                    // The Calendar entry is placed under container 0 with a fixed
+                                    // ID of 268435455.
+                                    dbContainer1.iContainerID = 268435455;
+                                    dbContainer1.iParentContainerID = 0;
+                                    dbContainer1.iAccountID = iAccId;
+                                    dbContainer1.szLabel = "Calendar";
+                                    dbContainer1.hItemDB = null;
+                                    LinkedListNode<StoreDBContainersTable> dbNodeCont1 = lstEdbContainers.AddLast(dbContainer1);
+                                }
+                            }
+                        }
+                        catch { }
+                        // Mailbird is using "Types" table now
+                        try
+                        {
+                            // Only four columns are selected, so the case 5 label read never runs,
+                            // strLabel stays empty, and no Types folder is added to
+                            // lstEdbContainers.
+                            string strSelectQuery = "Select UID, ParentUID, AccountID, DisplayName from Types where Class = 2";
+                            var command = conn.CreateCommand();
+                            command.CommandText = strSelectQuery;
+                            SQLiteDataReader sqlite_datareader = command.ExecuteReader();
+                            while (sqlite_datareader.Read())
+                            {
+                                int iAccId = 0;
+                                int iItemUID = 0;
+                                int iParentUID = 0;
+                                string strLabel = "";
+                                if ((blInterrupt || blMigrationStop))
+                                    break;
+                                for (int i = 0; i < sqlite_datareader.FieldCount; i++)
+                                {
+                                    if ((blInterrupt || blMigrationStop))
+                                        break;
+                                    try
+                                    {
+                                        switch (i)
+                                        {
+                                            case 0:
+                                                iItemUID = sqlite_datareader.GetInt32(i);
+                                                break;
+                                            case 1:
+                                                iParentUID = sqlite_datareader.GetInt32(i);
+                                                break;
+                                            case 2:
+                                                iAccId = sqlite_datareader.GetInt32(i);
+                                                break;
+                                            case 5:
+                                                strLabel = sqlite_datareader.GetString(i);
+                                                break;
+                                        }
+                                    }
+                                    catch { }
+                                }
+
+                                if (strLabel.Length > 0)
+                                {
+                                    StoreDBContainersTable dbContainer = new StoreDBContainersTable();
+                                    dbContainer.szDBPath = strDBPath;
+                                    dbContainer.iContainerID = iItemUID;
+                                    dbContainer.iParentContainerID = iParentUID;
+                                    dbContainer.iAccountID = iAccId;
+                                    dbContainer.szLabel = strLabel;
+                                    dbContainer.hItemDB = null;
+
+                                    LinkedListNode<StoreDBContainersTable> dbNodeCont = lstEdbContainers.AddLast(dbContainer);
+                                }
+                            }
+                        }
+                        catch
+                        {
+                            // If the Types query fails, the method returns false, and the
+                            // connection is left open because the close call below is skipped.
+                            return false;
+                        }
+                    }
+                    catch { }
+                    try
+                    {
+                        conn.Close();
+                    }
+                    catch { }
+                }
+                else
+                {
+                    // Extract UIDs
+                    ExtractFilesListFrom.Clear();
+                    arrSelectedCount.Clear();
+                    arrSelectedEmailsUID.Clear();
+                    // strSourceFile is reduced to the file name without "stores.sqlite" but is not
+                    // used afterwards in this branch.
+                    strSourceFile = strSourceFile.Replace("stores.sqlite", "");
+                    string dbPath = strDBPath;
+
+                    if (File.Exists(dbPath))
+                    {
+                        SQLiteConnection conn = null;
+                        try
+                        {
+                            string connectionString = "Data Source=" + dbPath + ";Read Only=True;Page Size=65526;Pooling=True;";
+                            conn = new SQLiteConnection(connectionString);
+
+                            try
+                            {
+                                conn.Open();
+                            }
+                            catch (Exception exr)
+                            {
+                                return false;
+                            }
+
+                            // Header data
+                            if (blHeadersData)
+                            {
+                                try
+                                {
+                                    // The query returns only the Data column, so the case 1 branch
+                                    // never runs and nothing is added to arrDBContainersUIDs.
+                                    string strSelectQuery = "select Data from ItemProperties where PropName = 1 and ParentUID = ";
+                                    strSelectQuery = strSelectQuery + iContainerID;
+                                    int iInt1 = -1;
+                                    var command = conn.CreateCommand();
+                                    command.CommandText = strSelectQuery;
+                                    SQLiteDataReader sqlite_datareader = command.ExecuteReader();
+                                    while (sqlite_datareader.Read())
+                                    {
+                                        if ((blInterrupt || blMigrationStop))
+                                            break;
+                                        for (int i = 0; i < sqlite_datareader.FieldCount; i++)
+                                        {
+                                            if ((blInterrupt || blMigrationStop))
+                                                break;
+                                            try
+                                            {
+                                                switch (i)
+                                                {
+                                                    case 1:
+                                                        iInt1 = sqlite_datareader.GetInt32(i);
+                                                        arrDBContainersUIDs.Add(iInt1);
+                                                        break;
+                                                }
+                                            }
+                                            catch { }
+                                        }
+                                    }
+                                }
+                                catch { }
+                            }
+                        }
+                        catch { }
+                        try
+                        {
+                            conn.Close();
+                        }
+                        catch { }
+                    }
+                }
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Rebuilds the working directory and the folder tree. It runs off the UI thread, so every
+        /// tree change goes through tvFolders.Invoke.
+        /// </summary>
+        public void FillTree()
+        {
+            // Create current data directory
+            string strCurrentPath = strSystemTFtmpDirectoryEXT;
+            strCurrentPath += "C__LocalData\\";
+            try
+            {
+                if (!Directory.Exists(strCurrentPath))
+                {
+                    Directory.CreateDirectory(strCurrentPath);
+                }
+                else
+                {
+                    // Remove data directory
+                    Directory.Delete(strCurrentPath, true);
+                    DirectoryInfo di = Directory.CreateDirectory(strCurrentPath);
+                }
+            }
+            catch { }
+            try
+            {
+                alTreeNodes.Clear();
+                if (!blMultipleFilesMigration)
+                {
+                    tvFolders.Invoke(new Add(Add1), new object[] { null, Environment.MachineName, 21, 21 });
+                    // Add1 stores the node it creates in this.tn, so the field is read right after
+                    // each Invoke to get the new parent node.
+                    TreeNode tn = this.tn;
+                    tvFolders.Invoke(new Add(Add1), new object[] { tn, strSourceDirectory, 0, 0 });
+                    tn = this.tn;
+                    ListOfSelectedMessages.Clear();
+                    arrSelectedEmailsUID.Clear();
+                    lstEdbContainers.Clear();
+                    LoadSourceFolders(txtThunderbird.Text, tn);
+                    FillAllFolders();
+                }
+                else
+                {
+                    string NodeFolder = string.Empty;
+
+                    string[] arrFilesNames = ofdEDBFileSelector.FileNames;
+                    int iFilesCount = arrFilesNames.Length;
+                    // With no selected files, the tree is left untouched and FillAllFolders is not
+                    // called.
+                    if (arrFilesNames.Length != 0)
+                    {
+                        string path = string.Empty;
+                        int lastIndex = arrFilesNames[0].ToString().LastIndexOf('\\');
+                        if (lastIndex != -1)
+                        {
+                            path = arrFilesNames[0].ToString().Substring(0, lastIndex + 1);
+                            strSourceDirectory = arrFilesNames[0].ToString().Substring(0, lastIndex);
+                            tvFolders.Invoke(new Add(Add1), new object[] { null, Environment.MachineName, 21, 21 });
+                            TreeNode tn = this.tn;
+                            object objNode = tvFolders.Invoke(new Add(Add1), new object[] { tn, strSourceDirectory, 0, 0 });
+                            tn = this.tn;
+
+                            for (int x = 0; x < iFilesCount; x++)
+                            {
+                                NodeFolder = arrFilesNames[x];
+                                string fileName = string.Empty;
+                                int iFileNameIndex = NodeFolder.ToString().LastIndexOf('\\');
+                                if (iFileNameIndex != -1)
+                                {
+                                    fileName = NodeFolder.ToString().Substring(iFileNameIndex + 1);
+                                }
+                                // Only names longer than five characters are checked. The ".edb"
+                                // suffix is compared case-sensitively, and Replace removes every
+                                // ".edb" in the name, not just the trailing one.
+                                if (fileName.Length > 5)
+                                {
+                                    string strEDBExt = fileName.Substring((fileName.Length - 5), 5);
+                                    if (strEDBExt == ".edb")
+                                        fileName = fileName.Replace(".edb", "");
+                                }
+                                // The extension test is case-insensitive. Each SQLite file clears
+                                // the shared container list first, so the tree only ever shows the
+                                // containers of the file being read at that moment.
+                                if (NodeFolder.ToLower().EndsWith(".sqlite") || NodeFolder.ToLower().EndsWith(".sqlitedb"))
+                                {
+                                    // sqlite database
+                                    ListOfSelectedMessages.Clear();
+                                    arrSelectedEmailsUID.Clear();
+                                    lstEdbContainers.Clear();
+                                    StreamWriter FinalUnified = null;
+                                    string strSource = string.Empty;
+                                    bReadingMailbirdDB = true;
+                                    strSource = NodeFolder;
+                                    iParseDB = 1;
+                                    // An empty output stream and IDs of -1 run the listing branch,
+                                    // which collects containers into lstEdbContainers.
+                                    bool blret = ConnectDB(strSource, ref FinalUnified, "", false, strSource, -1, -1, false);
+                                    foreach (StoreDBContainersTable dbNodeCont1 in lstEdbContainers)
+                                    {
+                                        // Only account roots, marked by a parent of -1, start a
+                                        // subtree. Their child folders are added by
+                                        // FillAllFoldersForSQLITE.
+                                        if (dbNodeCont1.iParentContainerID == -1)
+                                        {
+                                            FillAllFoldersForSQLITE(tn, -1, dbNodeCont1.iAccountID);
+                                        }
+                                    }
+                                }
+                                else
+                                {
+                                    object objNode1 = tvFolders.Invoke(new Add(Add1), new object[] { tn, fileName, 19, 20 });
+                                    TreeNode tn1 = this.tn;
+                                }
+                            }
+                        }
+                        // The first selected file becomes the current selection whichever file
+                        // types were chosen.
+                        ofdEDBFileSelector.FileName = arrFilesNames[0];
+                        strSelectedPath = ofdEDBFileSelector.FileName;
+                        FillAllFolders();
+                    }
+                }
+            }
+            catch (Exception exc)
+            {
+            }
+        }
+
+        /// <summary>
+        /// Adds a child node named value and records its full path in lstFolderInfo. An empty value
+        /// adds nothing, and any exception, including a null folderInfo or ContainerClass, is
+        /// swallowed.
+        /// </summary>
+        public void AddNode(string ParentFolder, TreeNodeCollection nodes, string value, FolderInfo folderInfo)
+        {
+            try
+            {
+                if (value.Length > 0)
+                {
+                    TreeNode nNode = nodes.Add(ParentFolder, value);
+                    // The tests run in order and the first match wins. For example, "Sent Notes"
+                    // gets the sent icon rather than the note icon, and any "IPF.Note" class
+                    // counts as inbox.
+                    if (value.ToLower().Trim().Contains("inbox") || folderInfo.ContainerClass.IndexOf("IPF.Note", 0) == 0)
+                    {
+                        // nodes[nodes.Count - 1] is the node just added, because Add appends at
+                        // the end.
+                        nodes[nodes.Count - 1].ImageIndex = 3;
+                    }
+                    else if (value.ToLower().Trim().Contains("sent"))
+                    {
+                        nodes[nodes.Count - 1].ImageIndex = 4;
+                    }
+                    else if (value.ToLower().Trim().Contains("archive"))
+                    {
+                        nodes[nodes.Count - 1].ImageIndex = 5;
+                    }
+                    else if (value.ToLower().Trim().Contains("legacy"))
+                    {
+                        nodes[nodes.Count - 1].ImageIndex = 8;
+                    }
+                    else if (value.ToLower().Trim().Contains("outbox") || folderInfo.ContainerClass == "IPF.Outbox")
+                    {
+                        nodes[nodes.Count - 1].ImageIndex = 2;
+                    }
+                    else if (value.ToLower().Trim().Contains("journal"))
+                    {
+                        nodes[nodes.Count - 1].ImageIndex = 14;
+                    }
+                    else if (value.ToLower().Trim().Contains("note"))
+                    {
+                        nodes[nodes.Count - 1].ImageIndex = 17;
+                    }
+                    else if (value.ToLower().Trim().Contains("task"))
+                    {
+                        nodes[nodes.Count - 1].ImageIndex = 18;
+                    }
+                    else if (value.ToLower().Trim().Contains("contacts"))
+                    {
+                        nodes[nodes.Count - 1].ImageIndex = 9;
+                    }
+                    else if (value.ToLower().Trim().Contains("calendar"))
+                    {
+                        nodes[nodes.Count - 1].ImageIndex = 13;
+                    }
+                    else if (value.ToLower().Trim().Contains("deleted"))
+                    {
+                        nodes[nodes.Count - 1].ImageIndex = 6;
+                    }
+                    FolderInfoClass folderPath = new FolderInfoClass()
+                    {
+                        FolderName = value,
+                        Parent = folderInfo.RetrieveFullPath()
+                    };
+                    lstFolderInfo.Add(folderPath);
+                }
+            }
+            catch
+            {
+            }
+        }
+    }
+}
