@@ -1,10 +1,125 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
 using System.Text;
+using System.Threading;
+using System.Windows.Forms;
 
 namespace PSTConverterWizard
 {
     public partial class MainWindow : System.Windows.Forms.Form
     {
+		public delegate void Add(TreeNode parent, string text, int imageIndex, int selectedImageIndex);
+
+		public int iVCFCount = 0;
+		public int iParseDB = 0;
+		public bool blInterrupt = false;
+		public bool blMigrationStop = false;
+		public bool blMultipleFilesMigration = false;
+		public bool bReadingMailbirdDB = false;
+		public string strSourceDirectory = "";
+		public string strSelectedPath = "";
+		public string strSystemTFtmpDirectoryEXT = "";
+		public TreeNode tn = null;
+		public LinkedList<StoreDBContainersTable> lstEdbContainers = new LinkedList<StoreDBContainersTable>();
+		public List<int> arrDBContainersUIDs = new List<int>();
+		public List<FolderInfoClass> lstFolderInfo = new List<FolderInfoClass>();
+		public ArrayList ExtractFilesListFrom = new ArrayList();
+		public ArrayList arrSelectedCount = new ArrayList();
+		public ArrayList arrSelectedEmailsUID = new ArrayList();
+		public ArrayList ListOfSelectedMessages = new ArrayList();
+		public ArrayList alTreeNodes = new ArrayList();
+
+		public MainWindow()
+		{
+			InitializeComponent();
+			// Working folder of the program under the system temp folder, ending in a separator.
+			strSystemTFtmpDirectoryEXT = Path.Combine(Path.GetTempPath(), "PSTConverterWizard") + Path.DirectorySeparatorChar;
+			Directory.CreateDirectory(strSystemTFtmpDirectoryEXT);
+		}
+
+		private void btnLoadFolder_Click(object sender, EventArgs e)
+		{
+			tvFolders.Nodes.Clear();
+			blMultipleFilesMigration = false;
+			strSourceDirectory = txtThunderbird.Text;
+			new Thread(FillTree) { IsBackground = true }.Start();
+		}
+
+		private void btnSelectFiles_Click(object sender, EventArgs e)
+		{
+			if (ofdEDBFileSelector.ShowDialog() == DialogResult.OK)
+			{
+				tvFolders.Nodes.Clear();
+				blMultipleFilesMigration = true;
+				new Thread(FillTree) { IsBackground = true }.Start();
+			}
+		}
+
+		/// <summary>
+		/// Adds a node under parent (at the root when parent is null) and keeps it in tn. Runs on
+		/// the UI thread through tvFolders.Invoke.
+		/// </summary>
+		public void Add1(TreeNode parent, string text, int imageIndex, int selectedImageIndex)
+		{
+			TreeNodeCollection nodes = (parent == null) ? tvFolders.Nodes : parent.Nodes;
+			tn = nodes.Add(text, text, imageIndex, selectedImageIndex);
+		}
+
+		/// <summary>
+		/// Appends a line to the log file of the working folder, after the date and time when
+		/// blDateTime is set.
+		/// </summary>
+		public void AddLog(string strLog, bool blDateTime)
+		{
+			try
+			{
+				if (blDateTime)
+					strLog = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + " " + strLog;
+				File.AppendAllText(strSystemTFtmpDirectoryEXT + "Log.txt", strLog + Environment.NewLine);
+			}
+			catch { }
+		}
+
+		/// <summary>
+		/// Adds a node for each subfolder of strPath under parent, recursively.
+		/// </summary>
+		public void LoadSourceFolders(string strPath, TreeNode parent)
+		{
+			if (!Directory.Exists(strPath))
+				return;
+			foreach (string strFolder in Directory.GetDirectories(strPath))
+			{
+				tvFolders.Invoke(new Add(Add1), new object[] { parent, Path.GetFileName(strFolder), 0, 0 });
+				LoadSourceFolders(strFolder, this.tn);
+			}
+		}
+
+		/// <summary>
+		/// Last step of loading: expands the whole tree.
+		/// </summary>
+		public void FillAllFolders()
+		{
+			tvFolders.Invoke(new MethodInvoker(tvFolders.ExpandAll));
+		}
+
+		/// <summary>
+		/// Adds the containers of lstEdbContainers that have this parent and account under parent,
+		/// each with its own children.
+		/// </summary>
+		public void FillAllFoldersForSQLITE(TreeNode parent, int iParentContainerID, int iAccountID)
+		{
+			foreach (StoreDBContainersTable dbContainer in lstEdbContainers)
+			{
+				if (dbContainer.iParentContainerID == iParentContainerID && dbContainer.iAccountID == iAccountID)
+				{
+					tvFolders.Invoke(new Add(Add1), new object[] { parent, dbContainer.szLabel, 0, 0 });
+					FillAllFoldersForSQLITE(this.tn, dbContainer.iContainerID, iAccountID);
+				}
+			}
+		}
+
 		/// <summary>
 		/// Repairs value in place. Any exception is swallowed, so value keeps whatever the steps
 		/// completed before the throw. A null value throws at the first IndexOf and stays null.
