@@ -324,9 +324,7 @@ namespace PSTConverterWizard
                         try
                         {
                             var command = conn.CreateCommand();
-                            // This query selects two columns, so the case 8 branch never runs and
-                            // strLabel stays empty. As a result, no account or Calendar container
-                            // is added from MailAccounts.
+                            // The account label is LocalDeviceUID, column 1 of this query.
                             command.CommandText = "Select AccountId, LocalDeviceUID from MailAccounts";
                             SQLiteDataReader sqlite_datareader = command.ExecuteReader();
 
@@ -347,7 +345,7 @@ namespace PSTConverterWizard
                                             case 0:
                                                 iAccId = sqlite_datareader.GetInt32(i);
                                                 break;
-                                            case 8:
+                                            case 1:
                                                 strLabel = sqlite_datareader.GetString(i);
                                                 break;
                                         }
@@ -385,9 +383,7 @@ namespace PSTConverterWizard
                         // Mailbird is using "Types" table now
                         try
                         {
-                            // Only four columns are selected, so the case 5 label read never runs,
-                            // strLabel stays empty, and no Types folder is added to
-                            // lstEdbContainers.
+                            // The folder label is DisplayName, column 3 of this query.
                             string strSelectQuery = "Select UID, ParentUID, AccountID, DisplayName from Types where Class = 2";
                             var command = conn.CreateCommand();
                             command.CommandText = strSelectQuery;
@@ -417,7 +413,7 @@ namespace PSTConverterWizard
                                             case 2:
                                                 iAccId = sqlite_datareader.GetInt32(i);
                                                 break;
-                                            case 5:
+                                            case 3:
                                                 strLabel = sqlite_datareader.GetString(i);
                                                 break;
                                         }
@@ -582,7 +578,7 @@ namespace PSTConverterWizard
                     if (arrFilesNames.Length != 0)
                     {
                         string path = string.Empty;
-                        int lastIndex = arrFilesNames[0].ToString().LastIndexOf('\\');
+                        int lastIndex = arrFilesNames[0].ToString().LastIndexOf(Path.DirectorySeparatorChar);
                         if (lastIndex != -1)
                         {
                             path = arrFilesNames[0].ToString().Substring(0, lastIndex + 1);
@@ -596,7 +592,7 @@ namespace PSTConverterWizard
                             {
                                 NodeFolder = arrFilesNames[x];
                                 string fileName = string.Empty;
-                                int iFileNameIndex = NodeFolder.ToString().LastIndexOf('\\');
+                                int iFileNameIndex = NodeFolder.ToString().LastIndexOf(Path.DirectorySeparatorChar);
                                 if (iFileNameIndex != -1)
                                 {
                                     fileName = NodeFolder.ToString().Substring(iFileNameIndex + 1);
@@ -606,7 +602,7 @@ namespace PSTConverterWizard
                                 // ".edb" in the name, not just the trailing one.
                                 if (fileName.Length > 5)
                                 {
-                                    string strEDBExt = fileName.Substring((fileName.Length - 5), 5);
+                                    string strEDBExt = fileName.Substring((fileName.Length - 4), 4);
                                     if (strEDBExt == ".edb")
                                         fileName = fileName.Replace(".edb", "");
                                 }

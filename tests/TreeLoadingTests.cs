@@ -56,5 +56,52 @@ namespace PSTConverterWizard.Tests
                 Assert.Empty(Assert.Single(machine.Nodes.Cast<TreeNode>()).Nodes);
             }
         }
+
+        private static string[] Texts(TreeNode node)
+        {
+            return node.Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray();
+        }
+
+        [Fact]
+        public void SelectFiles_ShowsEachStoresAccountsAndFoldersAndEachEdbFile()
+        {
+            string folder = Ui.NewFolder();
+            string store = Path.Combine(folder, "store.sqlite");
+            Store.AddAccount(store, 1, 7, "device-7");
+            Store.AddType(store, 10, 0, 7, "Inbox", 2);
+            Store.AddType(store, 11, 10, 7, "Projects", 2);
+            Store.AddType(store, 12, 0, 7, "Mailbox", 1);
+            File.WriteAllText(Path.Combine(folder, "mail.edb"), "");
+            using (var window = new MainWindow())
+            {
+                window.Show();
+                Ui.PickFilesAndWaitForTree(window, folder, "store.sqlite", "mail.edb");
+
+                TreeNode machine = Assert.Single(window.tvFolders.Nodes.Cast<TreeNode>());
+                Assert.Equal(Environment.MachineName, machine.Text);
+                TreeNode source = Assert.Single(machine.Nodes.Cast<TreeNode>());
+                Assert.Equal(folder, source.Text);
+                Assert.Equal(new[] { "device-7", "mail" }, Texts(source).OrderBy(t => t));
+                TreeNode account = source.Nodes.Cast<TreeNode>().Single(n => n.Text == "device-7");
+                Assert.Equal(new[] { "Calendar", "Inbox" }, Texts(account));
+                Assert.Equal(new[] { "Projects" }, Texts(account.Nodes[1]));
+            }
+        }
+
+        [Fact]
+        public void SelectFiles_StoreWithoutTypesTableStillShowsItsAccountAndCalendar()
+        {
+            string folder = Ui.NewFolder();
+            Store.AddAccount(Path.Combine(folder, "old.sqlitedb"), 1, 3, "device-3");
+            using (var window = new MainWindow())
+            {
+                window.Show();
+                Ui.PickFilesAndWaitForTree(window, folder, "old.sqlitedb");
+
+                TreeNode source = window.tvFolders.Nodes[0].Nodes[0];
+                Assert.Equal(new[] { "device-3" }, Texts(source));
+                Assert.Equal(new[] { "Calendar" }, Texts(source.Nodes[0]));
+            }
+        }
     }
 }
