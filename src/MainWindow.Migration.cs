@@ -189,18 +189,17 @@ namespace PSTConverterWizard
                                     {
                                         if ((blInterrupt || blMigrationStop))
                                             break;
-                                        // The query selects three columns, so column 2 is Data and
-                                        // column 5 is out of range. Any row that reaches a
-                                        // GetString(5) call throws, the empty catch below ends the
-                                        // property loop, and any property already read stays in
+                                        // Column 1 is PropName and column 2 is Data. A row that
+                                        // fails to read ends the property loop through the empty
+                                        // catch below, and any property already read stays in
                                         // place for the vCard.
-                                        int isint1 = sqlite_datareader1.GetInt16(2);
+                                        int isint1 = sqlite_datareader1.GetInt16(1);
                                         if (isint1 == 1)
-                                            strLocalCompanyName = sqlite_datareader1.GetString(5);
+                                            strLocalCompanyName = sqlite_datareader1.GetString(2);
                                         else if (isint1 == 2)
-                                            strLocalE_email = sqlite_datareader1.GetString(5);
+                                            strLocalE_email = sqlite_datareader1.GetString(2);
                                         else if (isint1 == 10)
-                                            strcontact = sqlite_datareader1.GetString(5);
+                                            strcontact = sqlite_datareader1.GetString(2);
                                     }
                                 }
                                 catch (Exception exx)

@@ -33,5 +33,12 @@ namespace PSTConverterWizard.Tests
             Exec(dbPath, "create table if not exists Types (UID integer, ParentUID integer, AccountID integer, DisplayName text, Class integer)");
             Exec(dbPath, "insert into Types values (@p0, @p1, @p2, @p3, @p4)", uid, parentUid, accountId, displayName, typeClass);
         }
+
+        public static void AddContact(string dbPath, int uid, int parentUid, string displayName, string firstName, string lastName)
+        {
+            Exec(dbPath, "create table if not exists Contacts (UID integer, ParentUID integer, DisplayName text, FirstName text, LastName text)");
+            Exec(dbPath, "create table if not exists ContactProperties (ParentUID integer, PropName integer, Data text)");
+            Exec(dbPath, "insert into Contacts values (@p0, @p1, @p2, @p3, @p4)", uid, parentUid, displayName, firstName, lastName);
+        }
     }
 }
