@@ -481,8 +481,8 @@ namespace PSTConverterWizard
                             {
                                 try
                                 {
-                                    // The query returns only the Data column, so the case 1 branch
-                                    // never runs and nothing is added to arrDBContainersUIDs.
+                                    // Data is column 0 of this query; each value is added to
+                                    // arrDBContainersUIDs.
                                     string strSelectQuery = "select Data from ItemProperties where PropName = 1 and ParentUID = ";
                                     strSelectQuery = strSelectQuery + iContainerID;
                                     int iInt1 = -1;
@@ -501,7 +501,7 @@ namespace PSTConverterWizard
                                             {
                                                 switch (i)
                                                 {
-                                                    case 1:
+                                                    case 0:
                                                         iInt1 = sqlite_datareader.GetInt32(i);
                                                         arrDBContainersUIDs.Add(iInt1);
                                                         break;
