@@ -91,11 +91,10 @@ namespace PSTConverterWizard
                             }
 
                             // StepCount counts the rows read, so the mailbox ID found in the Types
-                            // table is kept only when exactly one row matched and iClass is 0. The
-                            // query returns just one column, so the case 2 branch never runs and
-                            // iClass stays -1, which means this check always resets nMailboxID to
-                            // -1.
-                            if (sqlite_datareader.StepCount != 1 || iClass != 0)
+                            // table is kept only when exactly one row matched. The query already
+                            // selects Class 1 alone and returns just one column, so iClass is not
+                            // read.
+                            if (sqlite_datareader.StepCount != 1)
                             {
                                 nMailboxID = -1;
                             }
@@ -201,6 +200,8 @@ namespace PSTConverterWizard
                                         else if (isint1 == 10)
                                             strcontact = sqlite_datareader1.GetString(2);
                                     }
+                                    sqlite_datareader1.Close();
+                                    command1.Dispose();
                                 }
                                 catch (Exception exx)
                                 {
@@ -214,15 +215,15 @@ namespace PSTConverterWizard
                                     AddLog("[CONNECT_DB][Thunderbird]Connect-Contacts----------Contact [" + (iVCFCount + 1), true);
                                     iVCFCount += 1;
                                     vcf += "VERSION:2.1" + System.Environment.NewLine;
-                                    // N is written in the order last; display; first, each joined
-                                    // with ';'. For example, "Doe", "JD" and "John" give
-                                    // "N:Doe;JD;John;". strLocalFullName is never assigned, so the
-                                    // else branch can only see an empty string.
+                                    // N is written as last; first; with an empty additional name.
+                                    // For example, "Doe" and "John" give "N:Doe;John;;".
+                                    // strLocalFullName is never assigned, so the else branch can
+                                    // only see an empty string.
                                     if (strLocalLastName.Length > 0 || strLocalDisplayName.Length > 0 || strLocalFirstName.Length > 0)
                                     {
                                         vcf += "N:" + strLocalLastName;
-                                        vcf += ";" + strLocalDisplayName;
                                         vcf += ";" + strLocalFirstName;
+                                        vcf += ";";
                                         vcf += ";" + System.Environment.NewLine;
                                     }
                                     else if (strLocalFullName.Length > 0)
@@ -243,7 +244,7 @@ namespace PSTConverterWizard
 
                                     if (strLocalE_email.Length > 0)
                                     {
-                                        vcf += "TEL;WORK;VOICE:" + strLocalE_email + System.Environment.NewLine;
+                                        vcf += "EMAIL:" + strLocalE_email + System.Environment.NewLine;
                                     }
 
                                     if (strLocalEmail.Length > 0)
@@ -276,11 +277,8 @@ namespace PSTConverterWizard
                                         vcf += "NOTE:" + strcontact + System.Environment.NewLine;
                                     }
 
-                                    // Local time is formatted with a literal 'Z', so the REV value
-                                    // is not converted to UTC. For example, 14:05:09 local time on
-                                    // 3 March 2021 gives "20210303T140509Z" whatever the time
-                                    // zone.
-                                    DateTime dt = DateTime.Now;
+                                    // The REV value is UTC time, marked by the literal 'Z'.
+                                    DateTime dt = DateTime.UtcNow;
                                     string strInsert = dt.ToString("yyyyMMddTHHmmssZ");
 
                                     vcf += "REV:" + strInsert + System.Environment.NewLine;
@@ -436,8 +434,9 @@ namespace PSTConverterWizard
                         }
                         catch
                         {
-                            // If the Types query fails, the method returns false, and the
-                            // connection is left open because the close call below is skipped.
+                            // If the Types query fails, the connection is closed and the
+                            // method returns false.
+                            conn.Close();
                             return false;
                         }
                     }
@@ -666,9 +665,9 @@ namespace PSTConverterWizard
                 {
                     TreeNode nNode = nodes.Add(ParentFolder, value);
                     // The tests run in order and the first match wins. For example, "Sent Notes"
-                    // gets the sent icon rather than the note icon, and any "IPF.Note" class
-                    // counts as inbox.
-                    if (value.ToLower().Trim().Contains("inbox") || folderInfo.ContainerClass.IndexOf("IPF.Note", 0) == 0)
+                    // gets the sent icon rather than the note icon, and an "IPF.Note" class that
+                    // no name test matches counts as inbox.
+                    if (value.ToLower().Trim().Contains("inbox"))
                     {
                         // nodes[nodes.Count - 1] is the node just added, because Add appends at
                         // the end.
@@ -713,6 +712,10 @@ namespace PSTConverterWizard
                     else if (value.ToLower().Trim().Contains("deleted"))
                     {
                         nodes[nodes.Count - 1].ImageIndex = 6;
+                    }
+                    else if (folderInfo.ContainerClass.IndexOf("IPF.Note", 0) == 0)
+                    {
+                        nodes[nodes.Count - 1].ImageIndex = 3;
                     }
                     FolderInfoClass folderPath = new FolderInfoClass()
                     {

@@ -262,7 +262,7 @@ namespace PSTConverterWizard
 						value = value.Replace(StringTable.Get(5790), StringTable.Get(24242));
 					}
 				}
-				else if (value.IndexOf(StringTable.Get(29159), 0) > 0)
+				else if (value.IndexOf(StringTable.Get(29159), 0) >= 0)
 				{
 					// Many replacement targets in this branch use the same table entries as the
 					// first branch, for example 49562 at line 132 and 77. This keeps both branches
