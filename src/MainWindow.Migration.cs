@@ -27,7 +27,7 @@ namespace PSTConverterWizard
             }
             if (blContacts)
             {
-                //Contacts xml file
+                //Contacts vCard file
                 AddLog("[CONNECT_DB]Connect-Contacts", true);
                 iVCFCount = 0;
                 SQLiteConnection conn = null;
@@ -39,7 +39,7 @@ namespace PSTConverterWizard
                     {
                         conn.Open();
                     }
-                    catch (Exception exr)
+                    catch
                     {
                         return false;
                     }
@@ -203,7 +203,7 @@ namespace PSTConverterWizard
                                     sqlite_datareader1.Close();
                                     command1.Dispose();
                                 }
-                                catch (Exception exx)
+                                catch
                                 {
                                 }
 
@@ -278,10 +278,7 @@ namespace PSTConverterWizard
                                     }
 
                                     // The REV value is UTC time, marked by the literal 'Z'.
-                                    DateTime dt = DateTime.UtcNow;
-                                    string strInsert = dt.ToString("yyyyMMddTHHmmssZ");
-
-                                    vcf += "REV:" + strInsert + System.Environment.NewLine;
+                                    vcf += "REV:" + DateTime.UtcNow.ToString("yyyyMMddTHHmmssZ") + System.Environment.NewLine;
                                     vcf += "END:VCARD" + System.Environment.NewLine;
                                     FinalStream.Write(vcf);
                                 }
@@ -313,7 +310,7 @@ namespace PSTConverterWizard
                         {
                             conn.Open();
                         }
-                        catch (Exception exr)
+                        catch
                         {
                             return false;
                         }
@@ -362,7 +359,7 @@ namespace PSTConverterWizard
                                     dbContainer.iAccountID = iAccId;
                                     dbContainer.szLabel = strLabel;
                                     dbContainer.hItemDB = null;
-                                    LinkedListNode<StoreDBContainersTable> dbNodeCont = lstEdbContainers.AddLast(dbContainer);
+                                    lstEdbContainers.AddLast(dbContainer);
                                     StoreDBContainersTable dbContainer1 = new StoreDBContainersTable();
                                     dbContainer1.szDBPath = strDBPath;
                                     // The Calendar entry is placed under container 0 with a fixed
@@ -372,7 +369,7 @@ namespace PSTConverterWizard
                                     dbContainer1.iAccountID = iAccId;
                                     dbContainer1.szLabel = "Calendar";
                                     dbContainer1.hItemDB = null;
-                                    LinkedListNode<StoreDBContainersTable> dbNodeCont1 = lstEdbContainers.AddLast(dbContainer1);
+                                    lstEdbContainers.AddLast(dbContainer1);
                                 }
                             }
                         }
@@ -428,7 +425,7 @@ namespace PSTConverterWizard
                                     dbContainer.szLabel = strLabel;
                                     dbContainer.hItemDB = null;
 
-                                    LinkedListNode<StoreDBContainersTable> dbNodeCont = lstEdbContainers.AddLast(dbContainer);
+                                    lstEdbContainers.AddLast(dbContainer);
                                 }
                             }
                         }
@@ -456,21 +453,20 @@ namespace PSTConverterWizard
                     // strSourceFile is reduced to the file name without "stores.sqlite" but is not
                     // used afterwards in this branch.
                     strSourceFile = strSourceFile.Replace("stores.sqlite", "");
-                    string dbPath = strDBPath;
 
-                    if (File.Exists(dbPath))
+                    if (File.Exists(strDBPath))
                     {
                         SQLiteConnection conn = null;
                         try
                         {
-                            string connectionString = "Data Source=" + dbPath + ";Read Only=True;Page Size=65526;Pooling=True;";
+                            string connectionString = "Data Source=" + strDBPath + ";Read Only=True;Page Size=65526;Pooling=True;";
                             conn = new SQLiteConnection(connectionString);
 
                             try
                             {
                                 conn.Open();
                             }
-                            catch (Exception exr)
+                            catch
                             {
                                 return false;
                             }
@@ -484,7 +480,6 @@ namespace PSTConverterWizard
                                     // arrDBContainersUIDs.
                                     string strSelectQuery = "select Data from ItemProperties where PropName = 1 and ParentUID = ";
                                     strSelectQuery = strSelectQuery + iContainerID;
-                                    int iInt1 = -1;
                                     var command = conn.CreateCommand();
                                     command.CommandText = strSelectQuery;
                                     SQLiteDataReader sqlite_datareader = command.ExecuteReader();
@@ -501,8 +496,7 @@ namespace PSTConverterWizard
                                                 switch (i)
                                                 {
                                                     case 0:
-                                                        iInt1 = sqlite_datareader.GetInt32(i);
-                                                        arrDBContainersUIDs.Add(iInt1);
+                                                        arrDBContainersUIDs.Add(sqlite_datareader.GetInt32(i));
                                                         break;
                                                 }
                                             }
@@ -544,7 +538,7 @@ namespace PSTConverterWizard
                 {
                     // Remove data directory
                     Directory.Delete(strCurrentPath, true);
-                    DirectoryInfo di = Directory.CreateDirectory(strCurrentPath);
+                    Directory.CreateDirectory(strCurrentPath);
                 }
             }
             catch { }
@@ -575,32 +569,30 @@ namespace PSTConverterWizard
                     // called.
                     if (arrFilesNames.Length != 0)
                     {
-                        string path = string.Empty;
-                        int lastIndex = arrFilesNames[0].ToString().LastIndexOf(Path.DirectorySeparatorChar);
+                        int lastIndex = arrFilesNames[0].LastIndexOf(Path.DirectorySeparatorChar);
                         if (lastIndex != -1)
                         {
-                            path = arrFilesNames[0].ToString().Substring(0, lastIndex + 1);
-                            strSourceDirectory = arrFilesNames[0].ToString().Substring(0, lastIndex);
+                            strSourceDirectory = arrFilesNames[0].Substring(0, lastIndex);
                             tvFolders.Invoke(new Add(Add1), new object[] { null, Environment.MachineName, 21, 21 });
                             TreeNode tn = this.tn;
-                            object objNode = tvFolders.Invoke(new Add(Add1), new object[] { tn, strSourceDirectory, 0, 0 });
+                            tvFolders.Invoke(new Add(Add1), new object[] { tn, strSourceDirectory, 0, 0 });
                             tn = this.tn;
 
                             for (int x = 0; x < iFilesCount; x++)
                             {
                                 NodeFolder = arrFilesNames[x];
                                 string fileName = string.Empty;
-                                int iFileNameIndex = NodeFolder.ToString().LastIndexOf(Path.DirectorySeparatorChar);
+                                int iFileNameIndex = NodeFolder.LastIndexOf(Path.DirectorySeparatorChar);
                                 if (iFileNameIndex != -1)
                                 {
-                                    fileName = NodeFolder.ToString().Substring(iFileNameIndex + 1);
+                                    fileName = NodeFolder.Substring(iFileNameIndex + 1);
                                 }
                                 // Only names longer than five characters are checked. The ".edb"
                                 // suffix is compared case-sensitively, and Replace removes every
                                 // ".edb" in the name, not just the trailing one.
                                 if (fileName.Length > 5)
                                 {
-                                    string strEDBExt = fileName.Substring((fileName.Length - 4), 4);
+                                    string strEDBExt = fileName.Substring(fileName.Length - 4, 4);
                                     if (strEDBExt == ".edb")
                                         fileName = fileName.Replace(".edb", "");
                                 }
@@ -614,13 +606,11 @@ namespace PSTConverterWizard
                                     arrSelectedEmailsUID.Clear();
                                     lstEdbContainers.Clear();
                                     StreamWriter FinalUnified = null;
-                                    string strSource = string.Empty;
                                     bReadingMailbirdDB = true;
-                                    strSource = NodeFolder;
                                     iParseDB = 1;
                                     // An empty output stream and IDs of -1 run the listing branch,
                                     // which collects containers into lstEdbContainers.
-                                    bool blret = ConnectDB(strSource, ref FinalUnified, "", false, strSource, -1, -1, false);
+                                    ConnectDB(NodeFolder, ref FinalUnified, "", false, NodeFolder, -1, -1, false);
                                     foreach (StoreDBContainersTable dbNodeCont1 in lstEdbContainers)
                                     {
                                         // Only account roots, marked by a parent of -1, start a
@@ -634,8 +624,7 @@ namespace PSTConverterWizard
                                 }
                                 else
                                 {
-                                    object objNode1 = tvFolders.Invoke(new Add(Add1), new object[] { tn, fileName, 19, 20 });
-                                    TreeNode tn1 = this.tn;
+                                    tvFolders.Invoke(new Add(Add1), new object[] { tn, fileName, 19, 20 });
                                 }
                             }
                         }
@@ -647,7 +636,7 @@ namespace PSTConverterWizard
                     }
                 }
             }
-            catch (Exception exc)
+            catch
             {
             }
         }

@@ -133,8 +133,7 @@ namespace PSTConverterWizard
 				// on the machine's culture settings.
 				if (value.IndexOf(StringTable.Get(48935), 0) >= 0)
 				{
-					string text = value;
-					text = text.Replace(StringTable.Get(48935), "");
+					string text = value.Replace(StringTable.Get(48935), "");
 					// Drops the last two characters left after the marker is removed. For example,
 					// 10 remaining characters become 8. Fewer than 2 characters throws, and value
 					// is left unchanged.
