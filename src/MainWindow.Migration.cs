@@ -122,7 +122,7 @@ namespace PSTConverterWizard
                         {
                             string strSQLiteQueryDB = "Select UID, DisplayName, FirstName, LastName from Contacts where ParentUID =";
                             strSQLiteQueryDB += nMailboxID.ToString();
-                            string strcontact = "";
+                            string strLocalNote = "";
                             var command = conn.CreateCommand();
                             command.CommandText = strSQLiteQueryDB;
                             SQLiteDataReader sqlite_datareader = command.ExecuteReader();
@@ -178,7 +178,7 @@ namespace PSTConverterWizard
                                     strLocalMobilePhone = "";
                                     strLocalTitle = "";
                                     strLocalCity = "";
-                                    strcontact = "";
+                                    strLocalNote = "";
                                     string strSQLiteQueryDB1 = "Select ParentUID, PropName, Data from ContactProperties where ParentUID =";
                                     strSQLiteQueryDB1 += nLocalUID.ToString();
                                     var command1 = conn.CreateCommand();
@@ -192,13 +192,13 @@ namespace PSTConverterWizard
                                         // fails to read ends the property loop through the empty
                                         // catch below, and any property already read stays in
                                         // place for the vCard.
-                                        int isint1 = sqlite_datareader1.GetInt16(1);
-                                        if (isint1 == 1)
+                                        int iPropName = sqlite_datareader1.GetInt16(1);
+                                        if (iPropName == 1)
                                             strLocalCompanyName = sqlite_datareader1.GetString(2);
-                                        else if (isint1 == 2)
+                                        else if (iPropName == 2)
                                             strLocalE_email = sqlite_datareader1.GetString(2);
-                                        else if (isint1 == 10)
-                                            strcontact = sqlite_datareader1.GetString(2);
+                                        else if (iPropName == 10)
+                                            strLocalNote = sqlite_datareader1.GetString(2);
                                     }
                                     sqlite_datareader1.Close();
                                     command1.Dispose();
@@ -272,9 +272,9 @@ namespace PSTConverterWizard
                                         vcf += "ORG:" + strLocalCompanyName + System.Environment.NewLine;
                                     }
 
-                                    if (strcontact.Length > 0)
+                                    if (strLocalNote.Length > 0)
                                     {
-                                        vcf += "NOTE:" + strcontact + System.Environment.NewLine;
+                                        vcf += "NOTE:" + strLocalNote + System.Environment.NewLine;
                                     }
 
                                     // The REV value is UTC time, marked by the literal 'Z'.
@@ -547,11 +547,11 @@ namespace PSTConverterWizard
                 alTreeNodes.Clear();
                 if (!blMultipleFilesMigration)
                 {
-                    tvFolders.Invoke(new Add(Add1), new object[] { null, Environment.MachineName, 21, 21 });
-                    // Add1 stores the node it creates in this.tn, so the field is read right after
-                    // each Invoke to get the new parent node.
+                    tvFolders.Invoke(new Add(AddToTree), new object[] { null, Environment.MachineName, 21, 21 });
+                    // AddToTree stores the node it creates in this.tn, so the field is read right
+                    // after each Invoke to get the new parent node.
                     TreeNode tn = this.tn;
-                    tvFolders.Invoke(new Add(Add1), new object[] { tn, strSourceDirectory, 0, 0 });
+                    tvFolders.Invoke(new Add(AddToTree), new object[] { tn, strSourceDirectory, 0, 0 });
                     tn = this.tn;
                     ListOfSelectedMessages.Clear();
                     arrSelectedEmailsUID.Clear();
@@ -573,9 +573,9 @@ namespace PSTConverterWizard
                         if (lastIndex != -1)
                         {
                             strSourceDirectory = arrFilesNames[0].Substring(0, lastIndex);
-                            tvFolders.Invoke(new Add(Add1), new object[] { null, Environment.MachineName, 21, 21 });
+                            tvFolders.Invoke(new Add(AddToTree), new object[] { null, Environment.MachineName, 21, 21 });
                             TreeNode tn = this.tn;
-                            tvFolders.Invoke(new Add(Add1), new object[] { tn, strSourceDirectory, 0, 0 });
+                            tvFolders.Invoke(new Add(AddToTree), new object[] { tn, strSourceDirectory, 0, 0 });
                             tn = this.tn;
 
                             for (int x = 0; x < iFilesCount; x++)
@@ -624,7 +624,7 @@ namespace PSTConverterWizard
                                 }
                                 else
                                 {
-                                    tvFolders.Invoke(new Add(Add1), new object[] { tn, fileName, 19, 20 });
+                                    tvFolders.Invoke(new Add(AddToTree), new object[] { tn, fileName, 19, 20 });
                                 }
                             }
                         }

@@ -61,7 +61,7 @@ namespace PSTConverterWizard
 		/// Adds a node under parent (at the root when parent is null) and keeps it in tn. Runs on
 		/// the UI thread through tvFolders.Invoke.
 		/// </summary>
-		public void Add1(TreeNode parent, string text, int imageIndex, int selectedImageIndex)
+		public void AddToTree(TreeNode parent, string text, int imageIndex, int selectedImageIndex)
 		{
 			TreeNodeCollection nodes = (parent == null) ? tvFolders.Nodes : parent.Nodes;
 			tn = nodes.Add(text, text, imageIndex, selectedImageIndex);
@@ -91,7 +91,7 @@ namespace PSTConverterWizard
 				return;
 			foreach (string strFolder in Directory.GetDirectories(strPath))
 			{
-				tvFolders.Invoke(new Add(Add1), new object[] { parent, Path.GetFileName(strFolder), 0, 0 });
+				tvFolders.Invoke(new Add(AddToTree), new object[] { parent, Path.GetFileName(strFolder), 0, 0 });
 				LoadSourceFolders(strFolder, this.tn);
 			}
 		}
@@ -114,7 +114,7 @@ namespace PSTConverterWizard
 			{
 				if (dbContainer.iParentContainerID == iParentContainerID && dbContainer.iAccountID == iAccountID)
 				{
-					tvFolders.Invoke(new Add(Add1), new object[] { parent, dbContainer.szLabel, 0, 0 });
+					tvFolders.Invoke(new Add(AddToTree), new object[] { parent, dbContainer.szLabel, 0, 0 });
 					FillAllFoldersForSQLITE(this.tn, dbContainer.iContainerID, iAccountID);
 				}
 			}
