@@ -253,8 +253,8 @@ namespace PSTConverterWizard
 						value = value.Replace(StringTable.Get(50090), StringTable.Get(50099));
 						value = value.Replace(StringTable.Get(50102), StringTable.Get(50111));
 						value = value.Replace(StringTable.Get(50114), "");
-						// This string is also the replacement target at lines 131 and 160, so both
-						// branches turn their sequences into the same form.
+						// This string is also the replacement target of two replacements in the
+						// next branch, which turns their sequences into it instead of removing it.
 						value = value.Replace(StringTable.Get(50133), "");
 						// Runs last so its input is matched only after every earlier substitution
 						// has been applied.
@@ -264,7 +264,7 @@ namespace PSTConverterWizard
 				else if (value.IndexOf(StringTable.Get(29159), 0) >= 0)
 				{
 					// Many replacement targets in this branch use the same table entries as the
-					// first branch, for example 49562 at line 132 and 77. This keeps both branches
+					// branch above, for example 49562. This keeps both branches
 					// producing identical output for matching input.
 					value = value.Replace(StringTable.Get(50136), StringTable.Get(50133));
 					value = value.Replace(StringTable.Get(50147), StringTable.Get(49562));
@@ -341,7 +341,8 @@ namespace PSTConverterWizard
 					value = value.Replace(StringTable.Get(50887), StringTable.Get(3307));
 					value = value.Replace(StringTable.Get(50898), StringTable.Get(50909));
 					value = value.Replace(StringTable.Get(50912), StringTable.Get(50923));
-					// Produces the same string that line 126 takes as input in the other branch.
+					// Produces the string that the last replacement of the branch above takes as
+					// input.
 					// This branch does not apply that later mapping.
 					value = value.Replace(StringTable.Get(50926), StringTable.Get(5790));
 					value = value.Replace(StringTable.Get(50937), StringTable.Get(50948));
@@ -350,9 +351,8 @@ namespace PSTConverterWizard
 					value = value.Replace(StringTable.Get(50978), StringTable.Get(50989));
 					value = value.Replace(StringTable.Get(50992), StringTable.Get(51003));
 					value = value.Replace(StringTable.Get(51006), StringTable.Get(51017));
-					// The replacement is this branch's own selection marker. A second call on the
-					// result can enter this branch again, even if the original text only held the
-					// marker at position 0.
+					// The replacement is this branch's own selection marker, so a second call on
+					// the result can enter this branch again.
 					value = value.Replace(StringTable.Get(51020), StringTable.Get(29159));
 					value = value.Replace(StringTable.Get(51031), StringTable.Get(31515));
 					value = value.Replace(StringTable.Get(51042), StringTable.Get(28953));
